@@ -1,0 +1,5 @@
+public class DMOParams
+{
+    public string Key;
+    public string Value;
+}

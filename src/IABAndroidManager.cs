@@ -65,7 +65,7 @@ public class IABAndroidManager : MonoBehaviour
 	public void billingSupported( string isSupported )
 	{
 		if( billingSupportedEvent != null )
-			billingSupportedEvent( true );
+			billingSupportedEvent( bool.Parse( isSupported ) );
 	}
 	
 	
@@ -169,6 +169,11 @@ public class IABAndroidManager : MonoBehaviour
 		DeadPauseReturn.fire(false);
 	}
 	
+	public void isPayGame( string isPay )
+	{
+		isPayGameFromJava.fire( bool.Parse( isPay ) );
+	}
+
 	public void purchaseCoinSucceed(string numString)
 	{
 		int num = System.Int32.Parse(numString);

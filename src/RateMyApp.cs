@@ -59,6 +59,9 @@ public class RateMyApp : MonoBehaviour
 
     public void ShowRatingPopup( string asz_Title, string asz_Message, string asz_YesString, string asz_NoString, string asz_RemindMeString )
     {
+        PlayerPrefs.SetString( msz_LastPopupTimePrefName, DateTime.Now.ToString() );
+        // The Android side answers with OnClick: "1" yes, "2" remind me later, "3" no.
+        AndroidUtils.GetAndroidActivity().Call( "showRatingPopup", gameObject.name, asz_Title, asz_Message, asz_YesString, asz_NoString, asz_RemindMeString );
     }
 
     public void OnClick( string asz_ButtonPressed )

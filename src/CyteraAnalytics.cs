@@ -70,7 +70,7 @@ public class CyteraAnalytics : MonoBehaviour
         string strKeyList = string.Empty;
         string strValueList = string.Empty;
 
-        // An empty list sends no event at all, and a null list throws.
+        // An empty list sends the event with empty key and value lists; a null list throws.
         if (aValueList.Count > 0)
         {
             strKeyList = aValueList[0].Key;
@@ -97,9 +97,9 @@ public class CyteraAnalytics : MonoBehaviour
                     }
                 }
             }
-            DebugLog(string.Format("Event {0}, {1}, {2}, DMOAnalytics is null : {3}", aEventName, strKeyList, strValueList, (DMOAnalytics == null)));
-            DMOAnalytics.CallStatic("LogEvent", aEventName, strKeyList, strValueList);
         }
+        DebugLog(string.Format("Event {0}, {1}, {2}, DMOAnalytics is null : {3}", aEventName, strKeyList, strValueList, (DMOAnalytics == null)));
+        DMOAnalytics.CallStatic("LogEvent", aEventName, strKeyList, strValueList);
     }
 
 }

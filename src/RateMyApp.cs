@@ -15,8 +15,10 @@ public class RateMyApp : MonoBehaviour
     
 	void Start ()
     {
-        // Counts every Start of this component, persisted across launches and never reset here.
+        // Counts every Start of this component, persisted across launches; remind me later resets it.
         PlayerPrefs.SetInt( msz_NumberOfStartsPrefName, PlayerPrefs.GetInt( msz_NumberOfStartsPrefName, 0 ) + 1 );
+        // The first Start stores the install time, so the days rule counts from it until a popup is shown.
+        PlayerPrefs.SetString( msz_LastPopupTimePrefName, PlayerPrefs.GetString( msz_LastPopupTimePrefName, DateTime.Now.ToString() ) );
 	}
 	
 	void Update () {
@@ -48,7 +50,6 @@ public class RateMyApp : MonoBehaviour
     bool HasReachedNumberOfDays()
     {
         DateTime lastPopupTime = DateTime.Now;
-        // With no stored time the default is now, so elapsed days stay zero until a time is saved.
         // ToString and Parse both follow the current culture.
         string szLastTime = PlayerPrefs.GetString( msz_LastPopupTimePrefName, lastPopupTime.ToString() );
         DateTime timeFromPrefs = DateTime.Parse( szLastTime );
@@ -79,8 +80,9 @@ public class RateMyApp : MonoBehaviour
                 break;
 
             case 2:
-                // Storing 0 keeps IsTimeToAskForRating able to return true later.
+                // Storing 0 keeps IsTimeToAskForRating able to return true later, once the starts count again.
                 PlayerPrefs.SetInt( msz_HasAlreadyAnsweredPrefName, 0 );
+                PlayerPrefs.SetInt( msz_NumberOfStartsPrefName, 0 );
                 break;
 
             case 3:

@@ -29,7 +29,7 @@ public class CyteraAnalyticsTests
     }
 
     [Fact]
-    public void LogEventSendsNothingBeforeInitOrForAnEmptyList()
+    public void LogEventIsRefusedBeforeInitAndSendsAnEmptyList()
     {
         Start();
         CyteraAnalytics.isInitDone = false;
@@ -38,6 +38,6 @@ public class CyteraAnalyticsTests
         Assert.DoesNotContain(".LogEvent(", refused);
 
         CyteraAnalytics.isInitDone = true;
-        Assert.DoesNotContain(".LogEvent(", Output.Of(() => CyteraAnalytics.LogEvent("e", new List<DMOParams>())));
+        Assert.Contains(Bridge + ".LogEvent(\"e\", \"\", \"\")", Output.Of(() => CyteraAnalytics.LogEvent("e", new List<DMOParams>())));
     }
 }

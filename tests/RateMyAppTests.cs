@@ -48,7 +48,10 @@ public class RateMyAppTests
     public void DaysRuleAndTheOtherAnswers()
     {
         rate.mb_RateAfterNumberOfStarts = false;
+        gameObject.SendMessage("Start");
+        Assert.InRange(DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("RateMyApp_LastPopupTime")), TimeSpan.Zero, TimeSpan.FromMinutes(1));
         PlayerPrefs.SetString("RateMyApp_LastPopupTime", DateTime.Now.AddDays(-8).ToString());
+        gameObject.SendMessage("Start");
         Assert.True(rate.IsTimeToAskForRating());
         rate.mb_RateAfterNumberOfDays = false;
         Assert.False(rate.IsTimeToAskForRating());

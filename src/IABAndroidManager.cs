@@ -34,20 +34,20 @@ public class IABAndroidManager : MonoBehaviour
     public static event Action notifyHomeViewEvent;
     public void notifyToPauseGame()
     {
-		Prime31.ActionExtensions.fire(notifyToPauseGameEvent);
+		notifyToPauseGameEvent.fire();
 
         Debug.Log("notifyToPauseGameEvent");
     }
     public void notifyToReturnGame()
     {
-        Prime31.ActionExtensions.fire(notifyToReturnGameEvent);
+        notifyToReturnGameEvent.fire();
 
         Debug.Log("notifyToReturnGame");
     }   
 	
     public void notifyHomeView()
     {
-        Prime31.ActionExtensions.fire(notifyHomeViewEvent);
+        notifyHomeViewEvent.fire();
 
         Debug.Log("notifyHomeView");
     }
@@ -176,14 +176,14 @@ public class IABAndroidManager : MonoBehaviour
 
 	public void purchaseCoinSucceed(string numString)
 	{
-		int num = System.Int32.Parse(numString);
+		int num = int.Parse(numString);
 		Debug.Log("IAB purchaseCoinSucceed : num is "+numString);
 		addCoin.fire(num);
 	}
 
 	public void grifForCoin(string numString)
 	{
-		int grifValue = System.Int32.Parse(numString);
+		int grifValue = int.Parse(numString);
 		Debug.Log("IAB grifForCoin : num is "+numString);
 		addCoinByGrif.fire(grifValue);
 	}

@@ -49,11 +49,11 @@ public class RateMyApp : MonoBehaviour
 
     bool HasReachedNumberOfDays()
     {
-        DateTime lastPopupTime = DateTime.Now;
+        DateTime now = DateTime.Now;
         // ToString and Parse both follow the current culture.
-        string szLastTime = PlayerPrefs.GetString( msz_LastPopupTimePrefName, lastPopupTime.ToString() );
+        string szLastTime = PlayerPrefs.GetString( msz_LastPopupTimePrefName, now.ToString() );
         DateTime timeFromPrefs = DateTime.Parse( szLastTime );
-        TimeSpan	timeSinceLastPopup = lastPopupTime.Subtract( timeFromPrefs );
+        TimeSpan	timeSinceLastPopup = now.Subtract( timeFromPrefs );
 
         return mb_RateAfterNumberOfDays && timeSinceLastPopup.TotalDays >= ms_NumberOfDays;
     }
